@@ -135,7 +135,7 @@ namespace PelteTix
             if (mIsNetworkAvailable)
             {
                 btnTransfer.Enabled = false;
-                string dbConnectString = "Data Source=203.0.113.10;Initial Catalog=<database>;User ID=<user>;Password=<password>";
+                string dbConnectString = Properties.Settings.Default.LicenceDbConnectionString;
 
                 SqlConnection cn = new SqlConnection(dbConnectString);
                 try
@@ -339,45 +339,12 @@ namespace PelteTix
 
         public string GetMACAddress()
         {
-            ManagementClass mc = new ManagementClass("Win32_NetworkAdapterConfiguration");
-            ManagementObjectCollection moc = mc.GetInstances();
-            string MACAddress = String.Empty;
-            foreach (ManagementObject mo in moc)
-            {
-                if (MACAddress.Equals(string.Empty))
-                {
-                    if (Convert.ToBoolean(mo["IPEnabled"]) == true)
-                        MACAddress = mo["MacAddress"].ToString();
-
-                    mo.Dispose();
-                }
-                MACAddress = MACAddress.Replace(":", string.Empty);
-            }
-            return MACAddress;
+            return new BrandLicense().GetMACAddress();
         }
 
         public string GetHardDiskSerial()
         {
-            string results = "Win32_DiskDrive";
-            string searchString = "SerialNumber";
-            string serialNo = "";
-            System.Management.ManagementClass mc = new System.Management.ManagementClass(results);
-            System.Management.ManagementObjectCollection moc = mc.GetInstances();
-            foreach (System.Management.ManagementObject mo in moc)
-            {
-                if (serialNo == "")
-                {
-                    try
-                    {
-                        serialNo = mo[searchString].ToString();
-                        break;
-                    }
-                    catch
-                    {
-                    }
-                }
-            }
-            return serialNo;
+            return new BrandLicense().GetHardDiskSerial();
         }
 
         private void frmLicTransfer_FormClosed(object sender, FormClosedEventArgs e)

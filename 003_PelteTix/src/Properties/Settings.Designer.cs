@@ -11,5 +11,14 @@ namespace PelteTix.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("Data Source=203.0.113.10;Initial Catalog=<database>;User ID=<user>;Password=<password>")]
+        public string LicenceDbConnectionString {
+            get {
+                return ((string)(this["LicenceDbConnectionString"]));
+            }
+        }
     }
 }

@@ -1,0 +1,4 @@
+namespace VVSDirectUI
+{
+    public delegate void ShowLTRegistrera();
+}
