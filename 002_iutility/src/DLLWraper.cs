@@ -7,8 +7,6 @@ using System.Security;
 using System.Windows.Forms;
 
 using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.Geometry;
-using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.ApplicationServices;
 
 using Microsoft.Win32;
@@ -17,6 +15,7 @@ using System.IO;
 using System.Xml;
 using System.Data.SqlClient;
 using System.Reflection;
+using VVSDirectUI;
 
 namespace iutility
 {
@@ -187,6 +186,7 @@ namespace iutility
         // Dessa metoder måste finnas i versionsanpassade Wrapper-dll:er
         public static void InvokesdsPostCommand2(string cmd)
         {
+            sdsPostCommand2(cmd);
         }
 
         // ------------- GETENV ------------
@@ -234,6 +234,7 @@ namespace iutility
         // Dessa metoder måste finnas i versionsanpassade Wrapper-dll:er
         public static void Invokesds_GetVar(string p, StringBuilder sb)
         {
+            sds_GetVar(p, sb);
         }
 
         // ZWCAD-kommando sds_getenv
