@@ -412,8 +412,8 @@ namespace SelvoLix
         public void InitValues()
         {
             string file = Vars.IxdeRopath + "\\" + Vars.eldirektfilename + ".sys";
-            // The check reads Vars.IxdeRopath plus eldirektfilename, but a new record is written
-            // to Vars.sysfilename.
+            // The check reads Vars.IxdeRopath plus eldirektfilename, which is Vars.sysfilename,
+            // the file that a new record is written to.
             VVSDirectUI.GblVal.IxdeRoReg = VVSDirectUI.GblVal.DeserialiseObject<VVSDirectUI.IxdeRoRegistry>(file);
             if (VVSDirectUI.GblVal.IxdeRoReg == null)
             {
