@@ -42,6 +42,25 @@ namespace Security.Tests
             return key;
         }
 
+        /// <summary>Opens the transfer window, clicks its button and returns the one message shown, and the clipboard then.</summary>
+        private static string ClickTransfer(out string clipboard)
+        {
+            string message = null, copied = null;
+            Ui.OnOwnThread(() =>
+            {
+                using (MessageBoxes boxes = new MessageBoxes())
+                using (frmLicTransfer form = new frmLicTransfer())
+                {
+                    form.Show();
+                    Ui.Find<Button>(form, "btnTransfer").PerformClick();
+                    message = Assert.Single(boxes.Texts);
+                }
+                copied = Clipboard.GetText();
+            });
+            clipboard = copied;
+            return message;
+        }
+
         [Fact]
         public void Transfer_is_refused_while_unregistered()
         {
@@ -63,18 +82,9 @@ namespace Security.Tests
         public void Offline_transfer_exports_the_licence_then_deregisters_it()
         {
             RegistryKey key = Registered();
-            Ui.OnOwnThread(() =>
-            {
-                using (MessageBoxes boxes = new MessageBoxes())
-                using (frmLicTransfer form = new frmLicTransfer())
-                {
-                    form.Show();
-                    Ui.Find<Button>(form, "btnTransfer").PerformClick();
-                    Assert.Contains("bortagen från denna dator", Assert.Single(boxes.Texts));
-                }
-                Assert.Equal(File.ReadAllText(infoFile), Clipboard.GetText());
-            });
+            Assert.Contains("bortagen från denna dator", ClickTransfer(out string clipboard));
             string info = File.ReadAllText(infoFile);
+            Assert.Equal(info, clipboard);
             Assert.Contains("Serial Key : F273-AC7A-4BD7-4690-932F", info);
             Assert.Contains("ProductKey : 0A-0B-0C-0D-0E-0F-10-11", info);
             Assert.Equal("false", key.GetValue("Registered"));
@@ -100,16 +110,7 @@ namespace Security.Tests
                 db.StandardOutput.ReadLine();
                 try
                 {
-                    Ui.OnOwnThread(() =>
-                    {
-                        using (MessageBoxes boxes = new MessageBoxes())
-                        using (frmLicTransfer form = new frmLicTransfer())
-                        {
-                            form.Show();
-                            Ui.Find<Button>(form, "btnTransfer").PerformClick();
-                            Assert.Equal("Error: Transferring of IxdeRo VVS license is failed.", Assert.Single(boxes.Texts));
-                        }
-                    });
+                    Assert.Equal("Error: Transferring of IxdeRo VVS license is failed.", ClickTransfer(out string clipboard));
                 }
                 finally
                 {
