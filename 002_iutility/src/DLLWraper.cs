@@ -340,7 +340,7 @@ namespace iutility
         // reading reg values
         public static string ReadValue(RegistryKey regGroup, string subKey, string keyName)
         {
-            // The subkey is opened read-only and is never closed here.
+            // The subkey is opened read-only and closed once the value is read.
             RegistryKey s = regGroup.OpenSubKey(subKey);
             if (s == null)
             {
@@ -355,6 +355,10 @@ namespace iutility
             catch
             {
                 return null;
+            }
+            finally
+            {
+                s.Close();
             }
         }
 

@@ -41,7 +41,7 @@ namespace SelvoLix
         {
            
             this._dockPanel1 = dockPanel1;
-            // With an empty panel _uielement stays null, and restoring it later would add null.
+            // With an empty panel _uielement stays null, and btnYes_Click then leaves the panel empty.
             if(dockPanel1.Children.Count!=0)
                this._uielement = dockPanel1.Children[0];
           
@@ -81,7 +81,8 @@ namespace SelvoLix
             if (Process.GetProcesses().Where(p => p.ProcessName.ToLower() == "acadlt").ToArray().Length == 0)
             {
                 _dockPanel1.Children.Clear();
-                _dockPanel1.Children.Add(this._uielement);
+                if (this._uielement != null)
+                    _dockPanel1.Children.Add(this._uielement);
                 MainWindow.getInstance().btn_Back.Visibility = btn_Back_sts;
                 // Each border takes the visibility saved for its button, so the pairs stay in
                 // step.
