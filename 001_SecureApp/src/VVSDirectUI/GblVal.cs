@@ -29,8 +29,10 @@ namespace VVSDirectUI
 
         public static string get_CADProductNameToInstall()
         {
-            RegistryKey theKey = Registry.CurrentUser.CreateSubKey("Software\\IxdeRoVVS\\Settings");
-            return (string)theKey.GetValue("CADProgram", string.Empty);
+            using (RegistryKey theKey = Registry.CurrentUser.CreateSubKey("Software\\IxdeRoVVS\\Settings"))
+            {
+                return (string)theKey.GetValue("CADProgram", string.Empty);
+            }
         }
 
         private static SymmetricAlgorithm CreateCrypt()
