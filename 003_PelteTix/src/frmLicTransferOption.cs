@@ -69,7 +69,7 @@ namespace PelteTix
             this.Name = "frmLicTransferOption";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "IxdeRo VVS Licens flytt";
-            this.Load += new System.EventHandler(this.frmLicTransfer_Load);
+            this.Load += new System.EventHandler(this.frmLicTransferOption_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
@@ -82,7 +82,7 @@ namespace PelteTix
             radiothisComputer.Checked = false;
         }
 
-        private void frmLicTransfer_Load(object sender, EventArgs e)
+        private void frmLicTransferOption_Load(object sender, EventArgs e)
         {
             radioOtherComputer.Checked = false;
             radiothisComputer.Checked = false;

@@ -45,7 +45,7 @@ namespace SecureApp
             }
         }
 
-        private void frmRepair_Load(object sender, EventArgs e)
+        private void frmYesNo2_Load(object sender, EventArgs e)
         {
             this.Text = GblVal.productname;
             toolTip1.SetToolTip(btnYes, @"Registrera licens. Ni har köp en licens, digital eller på media. Och har ett licens nummer. Online registrering, fyll i samtliga uppgifter och klicka på aktivering.");
@@ -178,7 +178,7 @@ namespace SecureApp
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "IxdeRo VVS LT Ver 4.24.03";
             this.TopMost = true;
-            this.Load += new System.EventHandler(this.frmRepair_Load);
+            this.Load += new System.EventHandler(this.frmYesNo2_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 
