@@ -150,7 +150,7 @@ namespace iutility
 
         // AutoCAD-kommando acedPostCommand, WrapperMethod
         // Dessa metoder måste finnas i versionsanpassade Wrapper-dll:er
-        public static void InvokeacedPostCommand(string p)
+        public static void InvokeacedPostCommand(string cmd)
         {
             // Bitness comes from the operating system flag, not the process. A 32-bit host on
             // 64-bit Windows would therefore pick the "PEB_W" entry point and fail to bind.
@@ -158,11 +158,11 @@ namespace iutility
             {
                 // Any acadexe value other than "2012" goes to accore.dll, so an empty or unset
                 // value is treated as 2013 or later.
-                if (GblVal.acadexe == "2012") acedPostCommand2012x64(p); else acedPostCommand2013x64(p);
+                if (GblVal.acadexe == "2012") acedPostCommand2012x64(cmd); else acedPostCommand2013x64(cmd);
             }
             else
             {
-                if (GblVal.acadexe == "2012") acedPostCommand2012(p); else acedPostCommand2013(p);
+                if (GblVal.acadexe == "2012") acedPostCommand2012(cmd); else acedPostCommand2013(cmd);
             }
                 
         }
@@ -216,33 +216,33 @@ namespace iutility
 
         // AutoCAD-kommando acedGetVar, WrapperMethod
         // Dessa metoder måste finnas i versionsanpassade Wrapper-dll:er
-        public static void InvokeacedGetVar(string p, StringBuilder sb)
+        public static void InvokeacedGetVar(string variable, StringBuilder sb)
         {
             // The 64-bit OS flag again selects the .arx by name, so on 64-bit Windows the VVS64
             // module must be loaded.
             if (GblVal.Is64BitOperatingSystem)
             {
-                acedGetVarx64(p, sb);
+                acedGetVarx64(variable, sb);
             }
             else
             {
-                acedGetVar(p, sb);
+                acedGetVar(variable, sb);
             }
         }
 
         // ZWCAD-kommando sds_GetVar
         // Dessa metoder måste finnas i versionsanpassade Wrapper-dll:er
-        public static void Invokesds_GetVar(string p, StringBuilder sb)
+        public static void Invokesds_GetVar(string variable, StringBuilder sb)
         {
-            sds_GetVar(p, sb);
+            sds_GetVar(variable, sb);
         }
 
         // ZWCAD-kommando sds_getenv
         // Dessa metoder måste finnas i versionsanpassade Wrapper-dll:er
-        public static void Invokesds_getenv(string p, StringBuilder sbST)
+        public static void Invokesds_getenv(string variable, StringBuilder sb)
         {
-            // A missing value yields null, and appending null leaves sbST unchanged.
-            sbST.Append(zwcad_getenv(p));
+            // A missing value yields null, and appending null leaves sb unchanged.
+            sb.Append(zwcad_getenv(variable));
         }
 
         // -------------- SETENV ------------
@@ -386,44 +386,44 @@ namespace iutility
 
         // AutoCAD-kommando acedSetVar, WrapperMethod
         // Dessa metoder måste finnas i versionsanpassade Wrapper-dll:er
-        public static void InvokeacedSetVar(string p, double p_2)
+        public static void InvokeacedSetVar(string variable, double value)
         {
             if (GblVal.Is64BitOperatingSystem)
             {
-                acedSetVarx64(p, p_2);
+                acedSetVarx64(variable, value);
             }
             else
             {
-                acedSetVar(p, p_2);
+                acedSetVar(variable, value);
             }
         }
 
         // ZWCAD-kommando sds_SetVar
         // Dessa metoder måste finnas i versionsanpassade Wrapper-dll:er
-        public static void Invokesds_SetVar(string p, double p_2)
+        public static void Invokesds_SetVar(string variable, double value)
         {
-            sds_SetVar(p, p_2);
+            sds_SetVar(variable, value);
         }
         #endregion
 
         // set text style
-        public static void Invokeads_SetTextStyle(string p, StringBuilder sb)
+        public static void Invokeads_SetTextStyle(string style, StringBuilder sb)
         {
             if (GblVal.Is64BitOperatingSystem)
             {
-                ads_SetTextStylex64(p, sb);
+                ads_SetTextStylex64(style, sb);
             }
             else
             {
-                ads_SetTextStyle(p, sb);
+                ads_SetTextStyle(style, sb);
             }
             
         }
 
         // set text style
-        public static void Invokesds_SetTextStyle(string p, StringBuilder sb)
+        public static void Invokesds_SetTextStyle(string style, StringBuilder sb)
         {
-            sds_SetTextStyle(p, sb);
+            sds_SetTextStyle(style, sb);
         }
 
         // get textstyles
