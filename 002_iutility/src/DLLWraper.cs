@@ -286,9 +286,7 @@ namespace iutility
         public static string zwcad_getenv(string variable)
         {
             string ch = @"Software\ZWSOFT\ZWCAD\2015\en-US\Settings\UserConfig\Config";
-            string i = ReadValue(Registry.CurrentUser, ch, variable);
-
-            return i;
+            return ReadValue(Registry.CurrentUser, ch, variable);
         }
 
         // Hämta aktuell version för AutoCAD som registreras i fixed profile.
@@ -333,8 +331,7 @@ namespace iutility
         public static string acad_getenv(string variable)
         {
             string ac = GetACRegistryKey() + @"\FixedProfile\General";
-            string i = ReadValue(Registry.CurrentUser, ac, variable);
-            return i;
+            return ReadValue(Registry.CurrentUser, ac, variable);
         }
 
         // reading reg values
@@ -619,7 +616,7 @@ namespace iutility
                     // Each entry is keyed by its DisplayText attribute, so a later duplicate
                     // overwrites an earlier one. An element without the attribute throws, and the
                     // whole map is then rebuilt from the defaults.
-                    objTextHeightMap[node.Attributes["DisplayText"].Value.ToString()] = node.InnerXml;
+                    objTextHeightMap[node.Attributes["DisplayText"].Value] = node.InnerXml;
                 }
             }
             catch (System.Exception)
@@ -632,7 +629,7 @@ namespace iutility
                 XmlNodeList nodeList = doc.GetElementsByTagName("TextHeight");
                 foreach (XmlNode node in nodeList)
                 {
-                    objTextHeightMap[node.Attributes["DisplayText"].Value.ToString()] = node.InnerXml;
+                    objTextHeightMap[node.Attributes["DisplayText"].Value] = node.InnerXml;
                 }
             }
 

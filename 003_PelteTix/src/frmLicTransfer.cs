@@ -92,7 +92,7 @@ namespace PelteTix
         {
             try
             {
-                IPHostEntry hosts = Dns.GetHostByName("www.google.com");
+                Dns.GetHostByName("www.google.com");
                 return true;
             }
             catch

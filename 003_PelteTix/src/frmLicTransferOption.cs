@@ -163,7 +163,7 @@ namespace PelteTix
                 procinfo.FileName = install_exe;
                 procinfo.Verb = "runas";
 
-                Process pro = Process.Start(procinfo);
+                Process.Start(procinfo);
             }
             catch (Exception)
             {

@@ -698,7 +698,7 @@ namespace VVSDirectUI
         {
             try
             {
-                System.Net.IPHostEntry e = System.Net.Dns.GetHostByName("www.google.com");
+                System.Net.Dns.GetHostByName("www.google.com");
                 return true;
             }
             catch
