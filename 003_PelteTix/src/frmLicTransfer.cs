@@ -149,14 +149,14 @@ namespace PelteTix
                         currentSerialKey = (string)theKey.GetValue("SerialKey");
                     }
 
-                    SqlCommand objsqlcmdAddNew = new SqlCommand("update SerialKeyMaster set SM_ISUSED='False' where SM_APPLICATION='5000' and SM_SERIALNO=@serialNo", cn);
-                    objsqlcmdAddNew.Parameters.AddWithValue("@serialNo", currentSerialKey);
+                    SqlCommand objsqlcmdUpdate = new SqlCommand("update SerialKeyMaster set SM_ISUSED='False' where SM_APPLICATION='5000' and SM_SERIALNO=@serialNo", cn);
+                    objsqlcmdUpdate.Parameters.AddWithValue("@serialNo", currentSerialKey);
                     if (cn.State == ConnectionState.Closed)
                     {
                         cn.Open();
                     }
 
-                    int iRetAffectedRow = objsqlcmdAddNew.ExecuteNonQuery();
+                    int iRetAffectedRow = objsqlcmdUpdate.ExecuteNonQuery();
                     if (iRetAffectedRow != 0)
                     {
                         this.Cursor = Cursors.Arrow;

@@ -68,10 +68,10 @@ namespace SelvoLix
         private void btnNo_Click(object sender, RoutedEventArgs e)
         {
             UI_Installed installedgrid = UI_Installed.getInstance();
-            UI_UnInstallProgress uiunistallprogress=new UI_UnInstallProgress();
-            installedgrid.gridMain.Children.Add(uiunistallprogress);
-            uiunistallprogress.SetValue(Grid.RowProperty, 0);
-            uiunistallprogress.SetValue(Grid.ColumnProperty, 1);
+            UI_UnInstallProgress uiuninstallprogress=new UI_UnInstallProgress();
+            installedgrid.gridMain.Children.Add(uiuninstallprogress);
+            uiuninstallprogress.SetValue(Grid.RowProperty, 0);
+            uiuninstallprogress.SetValue(Grid.ColumnProperty, 1);
             Environment.Exit(0);
         }
         private void btnYes_Click(object sender, RoutedEventArgs e)
