@@ -52,7 +52,7 @@ namespace SNGenerator
             char[] serialKeycArray = getKey.ToCharArray();
 
             string serialKey = "";
-            if ((int)keyLength <= 20)
+            if (keyLength <= LicenseLength.SN20)
             {
                 if (keyLength == LicenseLength.SN16)
                 {
